@@ -25,7 +25,6 @@ namespace parcer
             {
                 filePath = args[0];
             }
-            //2. 初始化变量
             var targetDir = Path.GetFileNameWithoutExtension(filePath);
             // The name is relative, so the folder is created in the current working directory, not
             // beside the input file.
